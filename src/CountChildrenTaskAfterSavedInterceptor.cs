@@ -8,7 +8,7 @@ using GALREVAN.ProjectManagement.Business;
 using GALREVAN.ProjectManagement.Entities;
 using GALREVAN.ProjectManagement.Entities.Enums;
 using GALREVAN.ProjectManagement.Models;
-using GALREVAN.Framework.Business;
+using GALREVAN.Framework.ApiUtils;
 using System;
 using System.Threading.Tasks;
 

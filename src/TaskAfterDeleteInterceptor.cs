@@ -14,7 +14,7 @@ namespace GALREVAN.ProjectManagement.BusinessPlugins
         /// <summary>
         /// Being virtual with an empty async body, it finishes at once and ignores every argument.
         /// </summary>
-        public virtual async Task Intercept(Guid applicationId, PMTask deletedTask, RequestUser actor)
+        public virtual async Task Intercept(Guid applicationId, PmTask deletedTask, RequestUser actor)
         {
         }
     }

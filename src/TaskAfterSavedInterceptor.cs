@@ -15,7 +15,7 @@ namespace GALREVAN.ProjectManagement.BusinessPlugins
         /// Returns a completed task without reading either task version; a subclass can override it
         /// to add behaviour.
         /// </summary>
-        public virtual async Task Intercept(Guid applicationId, PMTask oldTask, PMTask newTask, RequestUser user)
+        public virtual async Task Intercept(Guid applicationId, PmTask oldTask, PmTask newTask, RequestUser user)
         {
         }
     }
