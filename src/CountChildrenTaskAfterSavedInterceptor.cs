@@ -10,6 +10,7 @@ using GALREVAN.ProjectManagement.Entities.Enums;
 using GALREVAN.ProjectManagement.Models;
 using GALREVAN.Framework.ApiUtils;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace GALREVAN.ProjectManagement.BusinessPlugins
@@ -43,7 +44,7 @@ namespace GALREVAN.ProjectManagement.BusinessPlugins
                 // The same model is reused, so this count keeps the ParentId and date range and
                 // adds only the Closed status. Setting this before the first count would make both
                 // figures closed-only.
-                taskQueryModel.StatusObjs = new System.Collections.Generic.List<PmStatusEnums> { PmStatusEnums.Closed };
+                taskQueryModel.StatusObjs = new List<PmStatusEnums> { PmStatusEnums.Closed };
                 var childrenTaskDone = await _taskRepository.CountByParentTaskAsync(applicationId, taskQueryModel);
 
                 // actor.UserId is read here without a null check.
